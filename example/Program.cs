@@ -80,7 +80,7 @@ public static class Game {
 		var line = "scene " + Application.loadedLevel;
 		if (Application.loadedLevel == 1) {
 			line += " | dial " + dial.transform.eulerAngles.z.ToString("F1") + " | " + fist.multipliers.text + " | timer " + fist.TimerImage.fillAmount.ToString("F2")
-				+ (hardMode ? " | key " + fist.keyboardKey.overrideSprite.name : "") + " | fist x " + fist.transform.position.x.ToString("F2")
+				+ (hardMode ? " | key " + fist.keyboardKey.overrideSprite?.name : "") + " | fist x " + fist.transform.position.x.ToString("F2")
 				+ " | figure " + Position(figure) + " | camera " + Position(camera.gameObject) + " | " + score.ScoreText.text
 				+ (score.canvasObj.activeSelf ? " | results " + score.scoreTxt.text : "");
 		}
