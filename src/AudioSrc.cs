@@ -9,9 +9,8 @@ public class AudioSrc : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		// The int overload of Random.Range excludes its upper bound, so the last clip in the array
-		// is never picked.
-		AudioSource.PlayClipAtPoint(audioGrunts[Random.Range(0,audioGrunts.Length-1)],transform.position);
+		// The int overload of Random.Range excludes its upper bound, so the whole array is drawn from.
+		AudioSource.PlayClipAtPoint(audioGrunts[Random.Range(0,audioGrunts.Length)],transform.position);
 	}
 	
 	// Update is called once per frame

@@ -89,9 +89,8 @@ public class PunchingScript : MonoBehaviour {
 		leftCol.a = 0f;
 		leftArrow.color = leftCol;
 
-		// The int Random.Range excludes its upper bound, so only indexes 0 to 2 are picked and
-		// LeftArrow never comes up.
-		keyNow = Random.Range(0,possibleKey.Length - 1);
+		// The int Random.Range excludes its upper bound, so any of the four keys can come up.
+		keyNow = Random.Range(0,possibleKey.Length);
 		keyboardKey.overrideSprite = keyboardKeyArrow[keyNow];
 
 
@@ -125,7 +124,7 @@ public class PunchingScript : MonoBehaviour {
 					if(Input.GetKeyUp(possibleKey[keyNow])){
 						if(RealMultiplier<=4){
 							if(timerForMulti>0){
-								keyNow = Random.Range(0,possibleKey.Length - 1);
+								keyNow = Random.Range(0,possibleKey.Length);
 								keyboard.enabled = true;
 								keyboardPressed.enabled = false;
 								keyboardKey.overrideSprite = keyboardKeyArrow[keyNow];

@@ -30,8 +30,7 @@ public class loadLvl1 : MonoBehaviour {
 			soundOn = !soundOn;
 		}
 
-		// The volume is enforced every frame, so any direct change made by DisableSound or
-		// EnableSound is overwritten on the next frame by soundOn.
+		// The volume follows soundOn every frame; DisableSound and EnableSound set soundOn.
 		if(soundOn){
 			AudioListener.volume = 1;
 		}
@@ -106,10 +105,10 @@ public class loadLvl1 : MonoBehaviour {
 	}
 
 	public void DisableSound(){
-		AudioListener.volume = 0;
+		soundOn = false;
 	}
 	public void EnableSound(){
-		AudioListener.volume = 1;
+		soundOn = true;
 	}
 	public void soundSwitch(){
 		soundOn = !soundOn;
