@@ -241,13 +241,14 @@ public class GameTests {
 	public void RetryAndMenuFadeInAndLoadTheirScene() {
 		Enter();
 		var levelStart = Find<Image>("Level Start");
-		Run("wait 30", "press LoadLevel");
-		Assert.True(levelStart.enabled && levelStart.color.a > .1f);
-		var dial = Game.dial;
-		WaitFor(() => Game.dial != dial);
+		Run("wait 30");
+		Assert.False(levelStart.enabled);
+		Reload("LoadLevel");
+		Assert.True(levelStart.enabled && levelStart.color.a >= .999f);
 		Assert.Equal(1, Application.loadedLevel);
-		Run("wait 30", "press BackToMenu");
-		WaitFor(() => Application.loadedLevel == 0);
+		Run("wait 30");
+		Reload("BackToMenu");
+		Assert.Equal(0, Application.loadedLevel);
 		Assert.NotNull(GameObject.Find("Login"));
 	}
 
