@@ -64,10 +64,15 @@ public class GameTests {
 		WaitFor(() => !Game.fist.canvas.activeSelf);
 	}
 
-	static void Round(int units) {
+	/// <summary>Aims, builds the power, and swings the mouse from the bottom to the top.</summary>
+	static void Launch(int units) {
 		Aim(30);
 		Power(units);
 		Run("mouse 0.05", "mouse 0.5", "mouse 0.95");
+	}
+
+	static void Round(int units) {
+		Launch(units);
 		WaitFor(() => Game.score.canvasObj.activeSelf);
 	}
 
@@ -178,9 +183,8 @@ public class GameTests {
 	[Fact]
 	public void LandingStopsTheGruntAndShowsTheScoreOnceStill() {
 		Enter();
-		Aim(30);
-		Power(25);
-		Run("mouse 0.05", "mouse 0.5", "mouse 0.95", "wait 1");
+		Launch(25);
+		Run("wait 1");
 		var grunt = Game.score.GetComponent<RandomSound>().gruntSource;
 		Assert.True(grunt.isPlaying);
 		WaitFor(() => Ragdoll.velocity.x == 0);
@@ -271,9 +275,8 @@ public class GameTests {
 	[Fact]
 	public void CameraEasesTowardTheFigure() {
 		Enter();
-		Aim(30);
-		Power(25);
-		Run("mouse 0.05", "mouse 0.5", "mouse 0.95", "wait 20");
+		Launch(25);
+		Run("wait 20");
 		var camera = Camera.main.transform;
 		Vector3 before = camera.position, figure = Ragdoll.transform.position;
 		Run("wait 1");
@@ -312,9 +315,8 @@ public class GameTests {
 			played.Add(AudioSource.lastPlayed.name);
 		}
 		Assert.Equal(new[] { "grunt 1", "grunt 2", "grunt 3" }, played.OrderBy(n => n));
-		Aim(30);
-		Power(0);
-		Run("mouse 0.05", "mouse 0.95", "wait 1");
+		Launch(0);
+		Run("wait 1");
 		var grunt = Game.score.GetComponent<RandomSound>().gruntSource;
 		Assert.True(grunt.isPlaying);
 		Assert.StartsWith("grunt", grunt.clip.name);
