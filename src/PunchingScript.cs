@@ -236,7 +236,7 @@ public class PunchingScript : MonoBehaviour {
 					PowerMultiplier = 0;
 				}
 
-				if(RealMultiplier > 4 || RealMultiplier > 4){
+				if(RealMultiplier > 4){
 					multiplierCount.enabled = false;
 				}
 
