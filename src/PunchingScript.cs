@@ -243,9 +243,7 @@ public class PunchingScript : MonoBehaviour {
 				multiplierCount.value = PowerMultiplier/5;
 				multipliers.text = RealMultiplier.ToString() + " X";
 
-				// Uses the fixed 4.5 instead of divider, which matches only because normal mode
-				// starts at 4.5.
-				TimerImage.fillAmount = timerForMulti/4.5f;
+				TimerImage.fillAmount = timerForMulti/divider;
 
 				if(timerForMulti<=0){
 					phase1Finish = true;
