@@ -40,7 +40,6 @@ public class PunchingScript : MonoBehaviour {
 
 	private Vector3 PointerLoc;
 	private RaycastHit rayHitPos;
-	private Vector3 mouseLoc;
 	private Vector3 middlePoint;
 	private Vector3 basePos;
 	private float height;
@@ -267,9 +266,6 @@ public class PunchingScript : MonoBehaviour {
 	void FixedUpdate(){
 
 		if(phase1Finish){
-
-			mouseLoc = Input.mousePosition;
-			mouseLoc = new Vector3(mouseLoc.x,mouseLoc.y,mouseLoc.z);
 
 			Ray mouseOnScreen = Camera.main.ScreenPointToRay(Input.mousePosition);
 			// If the raycast misses, rayHitPos keeps its last hit point.
