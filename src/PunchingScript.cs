@@ -292,8 +292,8 @@ public class PunchingScript : MonoBehaviour {
 				if(startPunchingMovement && percentageUp>.9f){
 					startPunchingMovement = false;
 
-					peoplePhysicless.gameObject.SetActive(false);
-					peopleRagdoll.gameObject.SetActive(true);
+					peoplePhysicless.SetActive(false);
+					peopleRagdoll.SetActive(true);
 					// A faster swing gives more force. A swing of 0.9 s or longer gives 2000. A
 					// 0.5 s swing gives 0.5*20000 = 10000, and at most 20000.
 					if((1f-timer)<=.1f){

@@ -54,7 +54,6 @@ namespace UnityEngine {
 		}
 
 		public bool activeSelf { get { return active; } }
-		public GameObject gameObject { get { return this; } }
 		internal bool inScene { get { return active && Engine.Objects.Contains(this); } }
 
 		public T AddComponent<T>() where T : Component, new() {
