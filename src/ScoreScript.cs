@@ -52,14 +52,14 @@ public class ScoreScript : MonoBehaviour {
 					// The first score creates the persistent marker. A later score replaces it
 					// only if it is higher.
 					if(GameObject.FindGameObjectWithTag("HighScore")==null){
-						Instantiate(highScorePointer,transform.position,Quaternion.Euler(0,0,0));
+						Instantiate(highScorePointer,transform.position,Quaternion.identity);
 						GameObject.FindGameObjectWithTag("HighScore").GetComponent<highScoreHolder>().highScore = Mathf.RoundToInt((transform.position.x-15.02f)/2f);
 						doOnce = true;
 					}
 					if(GameObject.FindGameObjectWithTag("HighScore")!=null){
 						if(GameObject.FindGameObjectWithTag("HighScore").GetComponent<highScoreHolder>().highScore<Mathf.RoundToInt((transform.position.x-15.02f)/2f)){
 							DestroyImmediate(GameObject.FindGameObjectWithTag("HighScore"));
-							Instantiate(highScorePointer,transform.position,Quaternion.Euler(0,0,0));
+							Instantiate(highScorePointer,transform.position,Quaternion.identity);
 							GameObject.FindGameObjectWithTag("HighScore").GetComponent<highScoreHolder>().highScore = Mathf.RoundToInt((transform.position.x-15.02f)/2f);
 							doOnce = true;
 						}
