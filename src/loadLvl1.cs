@@ -41,12 +41,12 @@ public class loadLvl1 : MonoBehaviour {
 	}
 
 	void FixedUpdate(){
-		Color whiteopaq = new Color(1,1,1,1);
-		Color white = new Color(1,1,1,0);
+		Color opaqueWhite = new Color(1,1,1,1);
+		Color clearWhite = new Color(1,1,1,0);
 
 		if(okTofade){
 			if(whiteIMG != null){
-				whiteIMG.color = Color.Lerp(whiteIMG.color,whiteopaq,.2f);
+				whiteIMG.color = Color.Lerp(whiteIMG.color,opaqueWhite,.2f);
 			}
 		}
 		if(whiteIMG != null){
@@ -59,7 +59,7 @@ public class loadLvl1 : MonoBehaviour {
 
 		if(lvlStartIMG != null){
 			if(!okToUnfade){
-				lvlStartIMG.color = Color.Lerp(lvlStartIMG.color,white,.35f);
+				lvlStartIMG.color = Color.Lerp(lvlStartIMG.color,clearWhite,.35f);
 				if(lvlStartIMG.color.a <= .001f){
 					lvlStartIMG.enabled = false;
 				}
@@ -70,7 +70,7 @@ public class loadLvl1 : MonoBehaviour {
 			// The fade-out to another level only runs when scene 1 is loaded.
 			if(Application.loadedLevel == 1 && okToUnfade){
 				lvlStartIMG.enabled = true;
-				lvlStartIMG.color = Color.Lerp(lvlStartIMG.color,whiteopaq,.2f);
+				lvlStartIMG.color = Color.Lerp(lvlStartIMG.color,opaqueWhite,.2f);
 				if(lvlStartIMG.color.a >= .999f){
 					Application.LoadLevel(levelLoad);
 				}
